@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class TANetworkPlatform : NetworkBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+		// For NGUI
+		if (Global.gameManager == null || !Global.gameManager.bNetworkPlayer) {
+			enabled = false;
+			// The local variable hides Component.transform within this block.
+			NetworkTransform transform = GetComponent<NetworkTransform>();
+			if (transform != null) transform.enabled = false;
+		}	
+	}
+
+	public override void OnStartServer() {	
+		base.OnStartServer();
+	}
+	
+	/// <summary>
+	/// Base OnStartClient is not called; clients turn off Platform, so platform logic runs only
+	/// where it stays enabled.
+	/// </summary>
+	public override void OnStartClient() {
+		DisableControllerInClient();
+	}
+	
+	// Update is called once per frame
+	void Update () {	
+	}
+	
+	void DisableControllerInClient() {
+		GetComponent<Platform>().enabled = false;
+	}
+	
+	void UNetVersion() {}
+	
+	public override bool OnSerialize (NetworkWriter writer, bool forceAll) {
+        bool dirty = false;
+        return dirty;
+	}
+	
+	public override void OnDeserialize (NetworkReader reader, bool initialState) {
+	}
+}
