@@ -1,0 +1,2 @@
+// Stand-in for the Zephyr.Utils helper library: the scripts only name the namespace.
+namespace Zephyr.Utils { }
