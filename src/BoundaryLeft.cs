@@ -29,7 +29,7 @@ public class BoundaryLeft : MonoBehaviour
             }
             else
             {
-                Global.gameManager.CallCmdPlatformIsScrolledOut(Global.player.GetInstanceID(), other.gameObject);
+                Global.gameManager.CmdPlatformIsScrolledOut(Global.player.GetInstanceID(), other.gameObject);
             }
         }
         else if (other.gameObject.tag == "PlayerBody")
