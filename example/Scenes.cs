@@ -206,6 +206,8 @@ public static partial class Scenes
 		Box(stage, Vector3.zero, new Vector3(2f, 0.5f, 2f), false);
 		stage.AddComponent<Platform>();
 		Obj("Enemies", null);
+		// the eagles that have flown across are taken back at the left
+		Box(Obj("Left", null, new Vector3(-20f, 0, 0)), Vector3.zero, new Vector3(0.5f, 100f, 10f), true).gameObject.AddComponent<BoundaryLeft>();
 		Obj("FadeIn", null).AddComponent<UIWidget>();
 
 		GameObject pools = Obj("Pools", null);

@@ -8,25 +8,38 @@ using Xunit;
 
 public static class Host
 {
+	// A first start of the program, with nothing saved.
 	public static string Play(string scene, params string[] commands) {
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		PlayerPrefs.path = Path.Combine(dir, "PlayerPrefs.prefs");
 		PlayerPrefs.Reload();
-		return Run(scene, commands);
+		return Restart(scene, commands);
 	}
 
-	// Goes on with the same saved state, as a restart of the program does.
-	public static string Run(string scene, params string[] commands) {
+	// A new start of the program that keeps what was saved.
+	public static string Restart(string scene, params string[] commands) {
 		typeof(Global).TypeInitializer.Invoke(null, null);
+		PlayerPrefs.Reload();
+		return Capture(() => Program.Run(scene, new StringReader(string.Join("\n", commands))));
+	}
+
+	// More commands to the running program.
+	public static string Do(params string[] commands) {
+		return Capture(() => { foreach (string command in commands) Program.Command(command); });
+	}
+
+	static string Capture(Action action) {
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
 		try {
-			Program.Run(scene, new StringReader(string.Join("\n", commands)));
+			action();
 		} finally {
 			Console.SetOut(console);
 		}
 		return output.ToString();
 	}
+
+	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 }

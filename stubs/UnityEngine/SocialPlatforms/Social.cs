@@ -66,10 +66,12 @@ namespace UnityEngine {
 		}
 
 		public static void ShowLeaderboardUI() {
+			Debug.Log("Leaderboards: " + scores.Count + " scores");
 			foreach (Score s in scores) Debug.Log("Leaderboard " + s.leaderboardID + ": " + s.userID + " " + s.formattedValue);
 		}
 
 		public static void ShowAchievementsUI() {
+			Debug.Log("Achievements: " + achievements.Count);
 			foreach (KeyValuePair<string, double> a in achievements) Debug.Log("Achievement " + a.Key + ": " + a.Value + "%");
 		}
 	}
