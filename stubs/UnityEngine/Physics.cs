@@ -67,6 +67,7 @@ namespace UnityEngine
 	public static partial class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		const float friction = 0.6f;
 		static bool[,] ignore = new bool[32, 32];
 		static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
@@ -113,15 +114,23 @@ namespace UnityEngine
 					float best = float.MaxValue;
 					int axis = 0;
 					for (int i = 0; i < 3; i++) {
-						float up = Get(b.max, i) - Get(a.min, i), down = Get(a.max, i) - Get(b.min, i);
-						push[i] = up < down ? up : -down;
-						if (Math.Abs(push[i]) < best) { best = Math.Abs(push[i]); axis = i; }
+						float up = Get(b.max, i) - Get(a.min, i), down = Get(a.max, i) - Get(b.min, i), moving = Get(a.rb.velocity, i);
+						// back against its motion, or out on the side of its centre when it is still
+						push[i] = (moving != 0 ? moving < 0 : Get(a.min + a.max - b.min - b.max, i) >= 0) ? up : -down;
+						if (Math.Min(up, down) < best) { best = Math.Min(up, down); axis = i; }
 					}
 					Vector3 offset = Vector3.zero;
 					Set(ref offset, axis, push[axis]);
 					a.rb.transform.position += offset;
 					Vector3 v = a.rb.velocity;
+					float normal = Math.Abs(Get(v, axis));
 					Set(ref v, axis, 0);
+					if (axis == 1 && push[1] > 0) {
+						// friction, as strong as the stop on the box, slows the sliding of a body that lands or rests on it
+						float slow = Math.Max(0f, 1f - friction * normal / Math.Max(1e-5f, new Vector2(v.x, v.z).magnitude));
+						v.x *= slow;
+						v.z *= slow;
+					}
 					a.rb.velocity = v;
 					foreach (Box o in boxes.Where(o => o.rb == a.rb)) { o.min += offset; o.max += offset; }
 				}

@@ -63,7 +63,13 @@ public class iTween : MonoBehaviour {
 		return args.ContainsKey(key) ? System.Convert.ToSingle(args[key]) : otherwise;
 	}
 
+	// A new tween replaces one of the same kind on the object.
 	static void Launch(GameObject target, Hashtable args, Kind kind, Vector3 from, Vector3 to) {
+		foreach (iTween old in target.GetComponents<iTween>()) {
+			if (old.kind != kind) continue;
+			old.stopped = true;
+			Destroy(old);
+		}
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.from = from;
