@@ -68,7 +68,7 @@ public static partial class Scenes
 	static Transform Boundary(GameObject camera) {
 		GameObject boundary = Obj("Boundary", camera);
 		boundary.AddComponent<Boundary>();
-		Box(Obj("ScrollOut", boundary), Vector3.zero, new Vector3(0.5f, 100f, 10f), true).gameObject.AddComponent<BoundaryLeft>();
+		Box(Obj("ScrollOut", boundary), Vector3.zero, new Vector3(0.5f, 100f, 10f), true).gameObject.AddComponent<BoundaryLeft>().gameObject.layer = Layer("ScrollOut");
 		Box(Obj("Left", boundary), Vector3.zero, new Vector3(0.5f, 100f, 10f), true).gameObject.AddComponent<BoundaryLeft>();
 		Box(Obj("Bottom", boundary), Vector3.zero, new Vector3(400f, 1f, 10f), true).gameObject.AddComponent<BoundaryBottom>();
 		return boundary.transform;

@@ -31,6 +31,8 @@ public static partial class Scenes
 		Physics.IgnoreLayerCollision(Layer("Player2p"), Layer("AutoBot"));
 		Physics.IgnoreLayerCollision(Layer("Item"), Layer("AutoBot"));
 		Physics.IgnoreLayerCollision(Layer("AutoBot"), Layer("AutoBot"));
+		// the scroll-out line is for the players: what passes it is taken back further left
+		foreach (string layer in new[] { "Platform", "Item", "Enemy", "AutoBot" }) Physics.IgnoreLayerCollision(Layer("ScrollOut"), Layer(layer));
 
 		controller = new RuntimeAnimatorController()
 			.AddState("Base Layer.Idle").AddState("Base Layer.Jump").AddState("Base Layer.Landing")

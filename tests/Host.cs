@@ -41,5 +41,14 @@ public static class Host
 		return output.ToString();
 	}
 
+	// Runs the loop until the condition holds, for at most the given seconds of the clock.
+	public static bool WaitUntil(Func<bool> condition, float seconds) {
+		for (float waited = 0; !condition(); waited += 0.1f) {
+			if (waited >= seconds) return false;
+			Do("wait 0.1");
+		}
+		return true;
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 }

@@ -1,0 +1,46 @@
+using System.Linq;
+using PathologicalGames;
+using UnityEngine;
+using Xunit;
+
+public class EncounterTests
+{
+	static Transform NextPlatform() { return Global.player.currentSupportingPlatform.GetComponent<Platform>().nextPlatform; }
+
+	[Fact]
+	public void ACoinOnTheNextPlatformGivesItsCoinsWithAMessage() {
+		Host.Play("Game", "wait 0.5");
+		Transform next = NextPlatform();
+		PoolManager.Pools["Platform"].Spawn("CoinGold", next.position + new Vector3(0, 0.25f, 0), Quaternion.identity, next);
+		string log = Host.Do("tap", "wait 0.6");
+		Assert.Equal(10, Global.gameManagerLocal.coin);
+		Assert.Equal(10m, Unibiller.GetCurrencyBalance("Coin"));
+		Assert.Contains("getItem: name=0", log);
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), label => label.text == "+10" && label.transform.parent.name == "HUDMessageCoin");
+	}
+
+	[Fact]
+	public void AnEagleThatMeetsThePlayerCostsItsOnlyLife() {
+		Host.Play("Game", "wait 0.5");
+		PoolManager.Pools["Enemy"].Spawn("Eagle", Global.player.transform.position + new Vector3(0, 2, 0), Quaternion.identity);
+		Assert.True(Host.WaitUntil(() => !Global.isPlaying, 3));
+		Assert.True(Global.player.gameObject.activeSelf);
+		Host.Do("wait 1");
+		Assert.True(Host.Find<GameManager>().panelReport.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AGhostJumpsOnItsOwnAndPassingItGivesItsBonus() {
+		Host.Play("Game", "wait 0.5");
+		Transform start = Global.player.currentSupportingPlatform;
+		AutoBot ghost = PoolManager.Pools["Enemy"].Spawn("AutoBotDog", start.position + new Vector3(0, 0.63f, 0.1f), Quaternion.identity).GetComponent<AutoBot>();
+		ghost.SetRank(0.5f);
+		ghost.numSteps = -10;
+		Host.Do("tap", "wait 0.6");
+		Assert.Equal(82, Global.gameManagerLocal.coin);
+		Assert.Equal(1 + 16, Global.gameManagerLocal.score);
+		Assert.True(ghost.bPassedByPlayer);
+		Assert.Contains(Object.FindObjectsOfType<UILabel>(), label => label.text == "+82");
+		Assert.True(Host.WaitUntil(() => ghost.transform.position.x > start.position.x + 3, 10));
+	}
+}
