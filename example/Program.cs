@@ -61,7 +61,11 @@ public static class Program
 			Console.WriteLine("> no button " + name);
 			return;
 		}
-		button.onClick();
+		try {
+			button.onClick();
+		} catch (Exception e) {
+			Debug.LogException(e);
+		}
 	}
 
 	static void Show() {
@@ -74,7 +78,8 @@ public static class Program
 		}
 		ShopManager shop = Object.FindObjectOfType<ShopManager>();
 		if (shop != null) {
-			Console.WriteLine("> coins: " + shop.CoinStr + ", price: " + shop.SelectedPlayerPrice + ", level-up price: " + shop.SelectedPlayerLevelUpPrice);
+			Console.WriteLine("> coins: " + shop.CoinStr + ", price: " + shop.SelectedPlayerPrice + ", level-up price: " + shop.SelectedPlayerLevelUpPrice
+				+ (shop.buttonSelect.activeSelf ? ", owned" : ", locked"));
 			Console.WriteLine("> " + shop.labelSelectedPlayerName.text + ": " + shop.labelSelectedPlayerDesc.text);
 			if (shop.buttonLevelUpRemaining.activeSelf) Console.WriteLine("> level-up remaining: " + shop.SelectedPlayerLevelUpRemainingTime);
 			Console.WriteLine("> buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Where(b => b.transform.parent == shop.transform).Select(b => b.name)));

@@ -1,6 +1,9 @@
 // Runs the host as a player would, in a folder of its own, and gives back what it printed.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +11,9 @@ using Xunit;
 
 public static class Host
 {
+	// The game's globals as the program starts with them.
+	static readonly KeyValuePair<object, FieldInfo>[] globals = typeof(Global).GetFields().Where(f => !f.IsLiteral).Select(f => new KeyValuePair<object, FieldInfo>(f.GetValue(null), f)).ToArray();
+
 	// A first start of the program, with nothing saved.
 	public static string Play(string scene, params string[] commands) {
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -19,7 +25,7 @@ public static class Host
 
 	// A new start of the program that keeps what was saved.
 	public static string Restart(string scene, params string[] commands) {
-		typeof(Global).TypeInitializer.Invoke(null, null);
+		foreach (var field in globals) field.Value.SetValue(null, field.Key is System.Collections.IDictionary ? Activator.CreateInstance(field.Key.GetType()) : field.Key);
 		PlayerPrefs.Reload();
 		return Capture(() => Program.Run(scene, new StringReader(string.Join("\n", commands))));
 	}
