@@ -17,6 +17,7 @@ public class PlayerInShop : MonoBehaviour
     {
         if (IsLeveledUp())
         {
+            AttachLevelUpAura();
         }
     }
 
