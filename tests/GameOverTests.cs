@@ -79,6 +79,18 @@ public class GameOverTests
 	}
 
 	[Fact]
+	public void TheShopOpensOverTheGameAndBackReturnsToTheSameGame() {
+		GameManager manager = GameOver(0);
+		Host.Do("click ButtonShop", "wait 0.5");
+		Assert.NotNull(Host.Find<ShopManager>());
+		Assert.Null(Host.Find<GameManager>());
+		Host.Do("click ButtonBack", "wait 1");
+		Assert.Null(Host.Find<ShopManager>());
+		Assert.Same(manager, Host.Find<GameManager>());
+		Assert.True(manager.panelReport.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void PausingStopsTheGameAndResumingGoesOn() {
 		Host.Play("Game", "wait 0.5");
 		GameManager manager = Host.Find<GameManager>();

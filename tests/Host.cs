@@ -35,7 +35,7 @@ public static class Host
 		return Capture(() => { foreach (string command in commands) Program.Command(command); });
 	}
 
-	static string Capture(Action action) {
+	public static string Capture(Action action) {
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
