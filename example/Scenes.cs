@@ -22,6 +22,7 @@ public static partial class Scenes
 	public static void Register() {
 		Engine.RegisterScene("MainScreen", 0, BuildMainScreen);
 		Engine.RegisterScene("Game", 1, () => BuildGame(false, false));
+		Engine.RegisterScene("Game2p", 2, () => BuildGame(true, false));
 		Engine.RegisterScene("Shop", 3, BuildShop);
 
 		// NoCollision meets nothing; the players, their ghosts and the items pass through each other.
