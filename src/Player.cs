@@ -638,7 +638,10 @@ public class Player : Character {
     }
 
     protected virtual void SyncUpSupportingPlatformWithServer() {
-        // defined in other classes
+        // in network play the server learns the platform this player stands on
+        if( Global.bNetworkPlayer ) {
+            CmdSetPlayerPlatformSeq( currentSupportingPlatform.GetComponent<Platform>().seqNum );
+        }
     }
     private void CmdSetPlayerPlatformSeq(int seqNum) {
         Debug.Log("Server: SyncUpSupportingPlatformWithServer: " + Global.player.playerName + ": " + transform.position.x);
