@@ -3,6 +3,7 @@
 using System;
 using PathologicalGames;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityStandardAssets.ImageEffects;
 
 public static partial class Scenes
@@ -34,7 +35,13 @@ public static partial class Scenes
 		coin.value = value;
 	}
 
-	static SpawnPool PlatformPool(GameObject parent) {
+	// In network play the players and platforms are networked objects.
+	static void Networked(GameObject go, Type type) {
+		go.AddComponent(type);
+		go.AddComponent<NetworkTransform>();
+	}
+
+	static SpawnPool PlatformPool(GameObject parent, bool network) {
 		SpawnPool pool = Pool("Platform", parent);
 		Prefab(pool, Platform("Platform", 2f, typeof(Platform)));
 		Prefab(pool, Platform("PlatformMoving", 2f, typeof(PlatformMoving)));
@@ -62,6 +69,7 @@ public static partial class Scenes
 		Component<UILabel>("Label", flag);
 		flag.AddComponent<FlagTenth>();
 		Prefab(pool, flag);
+		if (network) foreach (Transform prefab in pool.prefabs.Values) if (prefab.CompareTag("Platform")) Networked(prefab.gameObject, typeof(TANetworkPlatform));
 		return pool;
 	}
 
@@ -111,8 +119,8 @@ public static partial class Scenes
 		Obj("Players", game);
 
 		GameObject pools = Obj("Pools", game);
-		PlatformPool(pools);
-		PlayerPool(pools, null);
+		PlatformPool(pools, network);
+		PlayerPool(pools, network ? go => Networked(go, typeof(TANetworkPlayer)) : (Action<GameObject>)null);
 		EffectsPool("Effects", pools);
 		SpawnPool enemies = Pool("Enemy", pools);
 		Prefab(enemies, Eagle("Eagle", false));
@@ -131,7 +139,12 @@ public static partial class Scenes
 		manager.bNetworkPlayer = network;
 		manager.audioCoinDrop = Clip("CoinDrop", 0.3f);
 		manager.audioButtonClick = Clip("Click", 0.1f);
-		if (network) goManager.AddComponent<TAGameManagerLocal>();
+		if (network) {
+			goManager.AddComponent<TAGameManagerLocal>();
+			GameObject.Find("Platforms").AddComponent<TANetworkServerObject>();
+			TANetworkManager networkManager = Component<TANetworkManager>("NetworkManager", game);
+			Button("Host", networkManager.gameObject, () => networkManager.StartHost());
+		}
 
 		Button("ButtonPause", hud, manager.PauseGame).tag = "ButtonPause";
 		manager.panelReport = Panel("PanelReport", hud, false);

@@ -24,6 +24,7 @@ public static partial class Scenes
 		Engine.RegisterScene("Game", 1, () => BuildGame(false, false));
 		Engine.RegisterScene("Game2p", 2, () => BuildGame(true, false));
 		Engine.RegisterScene("Shop", 3, BuildShop);
+		Engine.RegisterScene("GameNetwork", 4, () => BuildGame(false, true));
 
 		// NoCollision meets nothing; the players, their ghosts and the items pass through each other.
 		int noCollision = Layer("NoCollision");
