@@ -9,21 +9,18 @@ public static class SocialManager {
 	public const string LeaderboardScore = "LEADERBOARD_SCORE";
 	public const string LeaderboardDistance = "LEADERBOARD_DISTANCE";
 
-	private static int rank1Steps = 0;
-
 	/// <summary>
 	/// The best distance on the distance leaderboard; 0 while none is known.
 	/// </summary>
 	public static int Rank1Steps {
 		get {
-			Authenticated(() => Social.LoadScores(LeaderboardDistance, OnDistanceScoresLoaded));
+			int rank1Steps = 0;
+			Authenticated(() => Social.LoadScores(LeaderboardDistance, (IScore[] scores) => {
+				foreach (IScore score in scores) {
+					rank1Steps = Mathf.Max(rank1Steps, (int)score.value);
+				}
+			}));
 			return rank1Steps;
-		}
-	}
-
-	private static void OnDistanceScoresLoaded(IScore[] scores) {
-		foreach (IScore score in scores) {
-			rank1Steps = Mathf.Max(rank1Steps, (int)score.value);
 		}
 	}
 

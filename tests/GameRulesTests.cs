@@ -35,6 +35,7 @@ public class GameRulesTests
 
 	[Fact]
 	public void GhostsComeEveryFifthOfTheBestDistanceWithARankFallingToTheEnd() {
+		Engine.Reset();
 		SocialManager.ReportScore(0, 100000);
 		AutoBotManager manager = new AutoBotManager();
 		manager.InitAutobots();
@@ -52,6 +53,7 @@ public class GameRulesTests
 
 	[Fact]
 	public void NoGhostComesWithinFiveStepsOfTheBestDistance() {
+		Engine.Reset();
 		SocialManager.ReportScore(0, 100000);
 		AutoBotManager manager = new AutoBotManager();
 		manager.InitAutobots();

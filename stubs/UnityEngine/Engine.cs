@@ -31,7 +31,8 @@ namespace UnityEngine
 			foreach (GameObject go in objects.Where(o => o.transform.parent == null).ToArray()) DestroyNow(go);
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); destroyLater.Clear();
 			scenes.Clear(); pendingLoads.Clear(); Physics.Reset();
-			Time.Reset(); Input.Reset();
+			Time.Reset(); Input.Reset(); Social.Reset();
+			Random.seed = 0;
 			fixedAccumulator = 0;
 			Application.loadedLevel = -1;
 		}

@@ -46,6 +46,12 @@ namespace UnityEngine {
 
 		public static ILocalUser localUser { get { return user; } }
 
+		internal static void Reset() {
+			user = new LocalUser();
+			scores.Clear();
+			achievements.Clear();
+		}
+
 		public static void ReportScore(long score, string board, Action<bool> callback) {
 			if (!user.authenticated) { callback?.Invoke(false); return; }
 			Score kept = scores.Find(s => s.leaderboardID == board && s.userID == user.id);
