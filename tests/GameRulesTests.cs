@@ -92,21 +92,28 @@ public class GameRulesTests
 	}
 
 	[Fact]
-	public void PlatformsComeInTheirShareAndFlagsMarkTheRecordAndEveryTenthStep() {
+	public void PlatformsPickupsAndEaglesComeInTheirShareAndFlagsMarkTheRecordAndEveryTenthStep() {
 		Host.Play("MainScreen");
 		CryptoPlayerPrefs.SetInt("DistanceRecord", 7);
 		Host.Restart("Game");
+		Global.difficultyValue = 1f;
 		Transform player = Global.player.transform;
 		player.GetComponent<Rigidbody>().isKinematic = true;
 		Transform platforms = GameObject.Find("Platforms").transform;
 		Dictionary<int, Transform> seen = new Dictionary<int, Transform>();
 		Dictionary<int, string> flags = new Dictionary<int, string>();
+		List<string> pickups = new List<string>();
+		int eagles = 0;
 		while (seen.Count < 100) {
 			foreach (Transform platform in platforms) {
 				int seq = platform.GetComponent<Platform>().seqNum;
 				if (seq < 1 || seq > 100 || seen.ContainsKey(seq)) continue;
 				seen[seq] = platform;
-				foreach (Transform child in platform) if (child.name.StartsWith("Flag")) flags[seq] = child.name;
+				foreach (Transform child in platform) {
+					if (child.name.StartsWith("Flag")) flags[seq] = child.name;
+					if (child.GetComponent<Item>() != null) pickups.Add(child.name);
+				}
+				if (platform.GetComponent<Platform>().nextEnemy != null) eagles++;
 			}
 			player.position += new Vector3(GameManager.PlatformStep, 0, 0);
 			Engine.Frame();
@@ -116,6 +123,10 @@ public class GameRulesTests
 		Assert.Equal(20, count["PlatformMovingRandom"]);
 		Assert.Equal(10, count["PlatformNeedle"]);
 		Assert.Equal(20, count["PlatformMovingSmall"]);
+		// at full difficulty: a pickup on 15% of the platforms, mostly coins, and an eagle past half of them
+		Assert.InRange(pickups.Count, 7, 25);
+		Assert.True(pickups.Count(p => p.StartsWith("Coin")) > pickups.Count / 2);
+		Assert.InRange(eagles, 35, 65);
 		Assert.Equal("FlagRecord", flags[7]);
 		Assert.Equal(new[] { 10, 20, 30, 40, 50, 60, 70, 80, 90, 100 }, flags.Where(f => f.Value == "FlagStep10").Select(f => f.Key).OrderBy(k => k));
 	}
