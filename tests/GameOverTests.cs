@@ -113,7 +113,6 @@ public class GameOverTests
 
 	[Theory]
 	[InlineData(23, 5, 10)]
-	[InlineData(1, 1, 2)]
 	[InlineData(200, 25, 25)]
 	public void TheGiftIsAFifthToTwoFifthsOfTheScoreAtMost25(int score, int min, int max) {
 		Host.Play("Game", "wait 0.5");

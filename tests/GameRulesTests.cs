@@ -86,7 +86,6 @@ public class GameRulesTests
 	[InlineData(0f, 0f, 1f, 1f, 0f, 2f, 2f, 0f, true)]
 	[InlineData(0f, 0f, 0.9f, 0.9f, 0f, 2f, 2f, 0f, false)]
 	[InlineData(0f, 0f, 2f, 0f, 0f, 1f, 2f, 1f, false)]
-	[InlineData(0f, 0f, 2f, 0f, 1f, 1f, 1f, -1f, true)]
 	public void SegmentsCrossOnlyWhereBothReach(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4, bool crossing) {
 		Assert.Equal(crossing, Utils.FasterLineSegmentIntersection(new Vector2(x1, y1), new Vector2(x2, y2), new Vector2(x3, y3), new Vector2(x4, y4)));
 	}

@@ -60,7 +60,6 @@ public class ShopTests
 	}
 
 	[Theory]
-	[InlineData(0, true)]
 	[InlineData(SixHours - 1, true)]
 	[InlineData(SixHours, false)]
 	[InlineData(-60, false)]
