@@ -33,37 +33,24 @@ public class GameRulesTests
 		Assert.InRange(Global.difficultyValue, 0.99f, 1f);
 	}
 
-	[Fact]
-	public void GhostsComeEveryFifthOfTheBestDistanceWithARankFallingToTheEnd() {
+	[Theory]
+	[InlineData(0, 30, 10)]
+	[InlineData(100000, 100000, 30)]
+	public void GhostsComeAtAFifthOfTheBestDistanceUntilFiveStepsBeforeIt(int best, int maxStep, int interval) {
 		Engine.Reset();
-		SocialManager.ReportScore(0, 100000);
+		if (best > 0) SocialManager.ReportScore(0, best);
 		AutoBotManager manager = new AutoBotManager();
 		manager.InitAutobots();
 		Assert.Equal(1f, manager.GetRankRatio(0));
-		Assert.Equal(0.5f, manager.GetRankRatio(50000));
+		Assert.Equal(0.5f, manager.GetRankRatio(maxStep / 2));
 
-		// the best distance is 100000, so ghosts come every 30 steps, give or take 2
 		List<int> steps = new List<int>();
-		for (int step = manager.NextStepForAutobot(); steps.Count < 5; step = manager.NextStepForAutobot()) {
+		for (int step = manager.NextStepForAutobot(); step > 0; step = manager.NextStepForAutobot()) {
 			steps.Add(step);
 			manager.PrepareNextAutobot();
 		}
-		for (int i = 1; i < steps.Count; i++) Assert.InRange(steps[i] - steps[i - 1], 28, 32);
-	}
-
-	[Fact]
-	public void NoGhostComesWithinFiveStepsOfTheBestDistance() {
-		Engine.Reset();
-		SocialManager.ReportScore(0, 100000);
-		AutoBotManager manager = new AutoBotManager();
-		manager.InitAutobots();
-		int last = 0;
-		for (int step = manager.NextStepForAutobot(); step > 0; step = manager.NextStepForAutobot()) {
-			last = step;
-			manager.PrepareNextAutobot();
-		}
-		Assert.InRange(last, 100000 - 37, 100000);
-		Assert.Equal(-1, manager.NextStepForAutobot());
+		for (int i = 1; i < steps.Count - 1; i++) Assert.InRange(steps[i] - steps[i - 1], interval - 2, interval + 2);
+		Assert.InRange(steps[steps.Count - 1], maxStep - interval - 7, maxStep);
 	}
 
 	[Theory]
