@@ -2,11 +2,8 @@
 // components and field values, pools with prefabs, and blank art. Build indices: 0 MainScreen, 1 Game, 2 Game2p,
 // 3 Shop, 4 GameNetwork.
 using System;
-using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;
-using UnityEngine.Networking;
-using UnityStandardAssets.ImageEffects;
 
 public static partial class Scenes
 {
