@@ -28,7 +28,7 @@ public static class Program
 		if (words.Length == 0) return;
 		switch (words[0]) {
 			case "tap":
-				Input.Click(new Vector2(Screen.width / 2, Screen.height / 2));
+				Input.Click();
 				Engine.Frame();
 				break;
 			case "touch":

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { return pixelRect.width / pixelRect.height; } }
 
 		// z is the distance in front of the camera.
@@ -25,13 +24,6 @@ namespace UnityEngine
 			float h = p.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), w = h * aspect;
 			Vector3 local = new Vector3(((p.x - r.x) / r.width * 2f - 1f) * w, ((p.y - r.y) / r.height * 2f - 1f) * h, p.z);
 			return transform.position + transform.rotation * local;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p) {
-			Rect r = pixelRect;
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float h = local.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), w = h * aspect;
-			return new Vector3(r.x + (local.x / w + 1f) * 0.5f * r.width, r.y + (local.y / h + 1f) * 0.5f * r.height, local.z);
 		}
 	}
 
@@ -47,9 +39,8 @@ namespace UnityEngine
 
 	public partial struct AnimatorStateInfo
 	{
-		public int nameHash, fullPathHash, shortNameHash;
+		public int nameHash;
 		public float normalizedTime;
-		public bool IsName(string name) { return Animator.StringToHash(name) == fullPathHash || Animator.StringToHash(name) == shortNameHash; }
 	}
 
 	public partial class Animator : Behaviour
@@ -73,24 +64,18 @@ namespace UnityEngine
 			}
 		}
 
-		string Named(int hash) {
-			return runtimeAnimatorController == null ? null : runtimeAnimatorController.states.FirstOrDefault(s => StringToHash(s) == hash || StringToHash(s.Substring(s.LastIndexOf('.') + 1)) == hash);
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
-			string s = State;
-			int full = StringToHash(s);
-			return new AnimatorStateInfo { nameHash = full, fullPathHash = full, shortNameHash = StringToHash(s.Substring(s.LastIndexOf('.') + 1)), normalizedTime = time };
+			return new AnimatorStateInfo { nameHash = StringToHash(State), normalizedTime = time };
 		}
 
-		public void Play(int stateNameHash) { string s = Named(stateNameHash); if (s != null) { state = s; time = 0; } }
-		public void Play(string stateName) { Play(StringToHash(stateName)); }
+		// The hash is of the state's full path, as "Base Layer.Idle".
+		public void Play(int stateNameHash) {
+			string s = runtimeAnimatorController == null ? null : runtimeAnimatorController.states.FirstOrDefault(n => StringToHash(n) == stateNameHash);
+			if (s != null) { state = s; time = 0; }
+		}
 		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void SetTrigger(int id) { triggers.Add(id); }
-		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 		public void ResetTrigger(int id) { triggers.Remove(id); }
-		public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
 
 		// A set trigger waits until a transition from the current state fits it.
 		void Follow() {
@@ -154,7 +139,6 @@ namespace UnityEngine
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
 		public bool loop;
 		float playingUntil = -1f;
 
@@ -216,7 +200,6 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
 		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (float)v : 0f; }
 		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 	}
 
 	public partial class Texture : Object

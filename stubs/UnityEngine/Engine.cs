@@ -300,7 +300,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float time { get { return inFixedStep ? fixedTime : frameTime; } internal set { frameTime = value; } }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 		internal static bool inFixedStep;
@@ -311,12 +310,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SystemLanguage { English, Korean, Japanese, ChineseSimplified, Unknown }
+	public enum SystemLanguage { English, Korean }
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone;
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public static partial class Application
 	{
@@ -327,7 +323,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevel(int index) { Engine.RequestLoad(Engine.SceneName(index), false); }
 		public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
 	}
 
@@ -341,7 +336,6 @@ namespace UnityEngine
 
 	public partial struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -352,16 +346,13 @@ namespace UnityEngine
 		static bool click;
 		static List<Touch> frameTouches = new List<Touch>();
 
-		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && click; }
 		public static int touchCount { get { return frameTouches.Count; } }
 		public static Touch[] touches { get { return frameTouches.ToArray(); } }
-		public static Touch GetTouch(int index) { return frameTouches[index]; }
 
-		public static void Click(Vector2 position) { click = true; mousePosition = position; }
+		public static void Click() { click = true; }
 		public static void AddTouch(Vector2 position) {
-			frameTouches.Add(new Touch { fingerId = frameTouches.Count, position = position, phase = TouchPhase.Began });
-			mousePosition = position;
+			frameTouches.Add(new Touch { position = position, phase = TouchPhase.Began });
 		}
 
 		internal static void EndFrame() { click = false; frameTouches.Clear(); }
@@ -371,12 +362,9 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
 		public static void Break() { }
 	}
@@ -415,20 +403,17 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static string GetString(string key) { return GetString(key, string.Empty); }
-		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { int v; return int.TryParse(GetString(key), out v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) {
+		public static string GetString(string key) { string v; return Values.TryGetValue(key, out v) ? v : string.Empty; }
+		public static int GetInt(string key) { int v; int.TryParse(GetString(key), out v); return v; }
+		public static float GetFloat(string key) {
 			float v;
-			return float.TryParse(GetString(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
+			float.TryParse(GetString(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v);
+			return v;
 		}
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
 		public static void SetFloat(string key, float value) { SetString(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		/// <summary>Reads the file again, as a new start of the program does.</summary>
 		public static void Reload() { values = null; }
 

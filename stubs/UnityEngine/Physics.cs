@@ -7,30 +7,21 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { VelocityChange }
 
 	public partial struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic, useGravity = true;
-		public float mass = 1f;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) {
-			if (mode == ForceMode.VelocityChange) velocity += force;
-			else if (mode == ForceMode.Impulse) velocity += force / mass;
-			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-			else velocity += force * (Time.fixedDeltaTime / mass);
-		}
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += torque; }
 	}
 
@@ -71,11 +62,9 @@ namespace UnityEngine
 		static bool[,] ignore = new bool[32, 32];
 		static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignoreLayers) {
-			ignore[layer1, layer2] = ignore[layer2, layer1] = ignoreLayers;
+		public static void IgnoreLayerCollision(int layer1, int layer2) {
+			ignore[layer1, layer2] = ignore[layer2, layer1] = true;
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignore[layer1, layer2]; }
 
 		internal static void Reset() { ignore = new bool[32, 32]; touching.Clear(); }
 
@@ -145,10 +134,10 @@ namespace UnityEngine
 					if (Overlap(a, b)) now.Add(Tuple.Create(a.c, b.c));
 				}
 			}
-			foreach (var pair in now.Where(p => !touching.Contains(p) && !touching.Contains(Tuple.Create(p.Item2, p.Item1))).ToArray()) {
+			foreach (var pair in now.Where(p => !touching.Contains(p)).ToArray()) {
 				Notify("OnTriggerEnter", pair);
 			}
-			foreach (var pair in touching.Where(p => !now.Contains(p) && !now.Contains(Tuple.Create(p.Item2, p.Item1))).ToArray()) {
+			foreach (var pair in touching.Where(p => !now.Contains(p)).ToArray()) {
 				if (pair.Item1 && pair.Item2 && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy) Notify("OnTriggerExit", pair);
 			}
 			touching = now;
