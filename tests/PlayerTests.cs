@@ -65,7 +65,11 @@ public class PlayerTests
 	public void TimeStopsInGrayscaleWhileTheReindeerJumps() {
 		PlayAs("PlayerReindeer", true);
 		Host.Do("tap", "wait 0.1");
-		Assert.True(Camera.main.GetComponent<GrayscaleAlpha>().enabled);
+		GrayscaleAlpha grayscale = Camera.main.GetComponent<GrayscaleAlpha>();
+		Assert.True(grayscale.enabled);
+		// the camera renders the effect: its material has the alpha
+		Material material = (Material)typeof(ImageEffectBase).GetProperty("material", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(grayscale);
+		Assert.Equal(1f, material.GetFloat("_Alpha"));
 		Assert.All(Object.FindObjectsOfType<PlatformMoving>(), p => Assert.True(p.IsPaused));
 		Host.Do("wait 1.5");
 		Assert.False(Camera.main.GetComponent<GrayscaleAlpha>().enabled);

@@ -25,6 +25,7 @@ namespace UnityEngine
 		static List<KeyValuePair<string, bool>> pendingLoads = new List<KeyValuePair<string, bool>>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static float fixedAccumulator;
+		static readonly RenderTexture screen = new RenderTexture(Screen.width, Screen.height, 24);
 
 		/// <summary>Forgets every object, scene and timer, as a fresh start of the program.</summary>
 		public static void Reset() {
@@ -93,7 +94,7 @@ namespace UnityEngine
 			foreach (Animator a in Live().OfType<Animator>().ToArray()) a.Tick(dt);
 			foreach (Behaviour b in Live()) if (b.started) Send(b, "LateUpdate", null);
 			foreach (Camera cam in Live().OfType<Camera>().ToArray()) {
-				foreach (Behaviour b in cam.GetComponents<Behaviour>().Where(b => b.enabled)) Send(b, "OnRenderImage", new RenderTexture[] { new RenderTexture(Screen.width, Screen.height, 24), null });
+				foreach (Behaviour b in cam.GetComponents<Behaviour>().Where(b => b.enabled)) Send(b, "OnRenderImage", new object[] { screen, null });
 			}
 			RunCoroutines(true);
 			Input.EndFrame();
@@ -165,13 +166,14 @@ namespace UnityEngine
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType) {
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+					.Where(x => x.Name == name && x.GetParameters().Length <= 2).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 			}
 			methods[key] = m;
 			return m;
 		}
 
-		/// <summary>Calls the method of that name on a script, with or without the value; an exception is logged.</summary>
+		/// <summary>Calls the method of that name on a script, with or without the value (an array of two for a method
+		/// of two parameters, as OnRenderImage); an exception is logged.</summary>
 		internal static bool Send(Component c, string name, object value) {
 			if (!(c is MonoBehaviour) || c.destroyed) return false;
 			MethodInfo m = Find(c.GetType(), name);
@@ -179,7 +181,7 @@ namespace UnityEngine
 			ParameterInfo[] ps = m.GetParameters();
 			if (ps.Length == 1 && value == null && ps[0].ParameterType.IsValueType) value = Activator.CreateInstance(ps[0].ParameterType);
 			try {
-				object r = m.Invoke(c, ps.Length == 0 ? null : new object[] { value });
+				object r = m.Invoke(c, ps.Length == 0 ? null : ps.Length == 1 ? new object[] { value } : (object[])value);
 				if (r is IEnumerator && (name == "Start" || name.StartsWith("On"))) StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
