@@ -44,6 +44,5 @@ public static class Unibiller {
 
 	static void SetBalance(string currency, decimal balance) {
 		PlayerPrefs.SetFloat("Unibill." + currency, (float)balance);
-		PlayerPrefs.Save();
 	}
 }

@@ -121,8 +121,7 @@ namespace UnityEngine
 		public static GameObject Find(string name) {
 			return Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray(); }
+		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(go => go.tag == tag && go.activeInHierarchy); }
 	}
 
 	public partial class Component : Object
