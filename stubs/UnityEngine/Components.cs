@@ -150,7 +150,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) {
 			if (oneShot != null) playingUntil = Math.Max(playingUntil, Time.realtimeSinceStartup + oneShot.length);
 		}
-		public void Stop() { playingUntil = -1f; }
 	}
 
 	public partial class ParticleSystem : Component
@@ -159,12 +158,10 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public partial class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		Material instance;
 
