@@ -320,7 +320,8 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get { return Engine.SceneName(loadedLevel); } }
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		// The machine's language, as the device's is in Unity: Korean when the UI culture is "ko".
+		public static SystemLanguage systemLanguage = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ko" ? SystemLanguage.Korean : SystemLanguage.English;
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevel(int index) { Engine.RequestLoad(Engine.SceneName(index), false); }
