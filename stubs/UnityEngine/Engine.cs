@@ -13,14 +13,14 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 1f / 60f;
 
-		internal class Invocation { public MonoBehaviour owner; public string method; public float at; }
+		internal class Invocation { public MonoBehaviour owner; public string method; public double at; }
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static bool building;
 		static List<Object> toDestroy = new List<Object>();
-		static List<KeyValuePair<Object, float>> destroyLater = new List<KeyValuePair<Object, float>>();
+		static List<KeyValuePair<Object, double>> destroyLater = new List<KeyValuePair<Object, double>>();
 		static Dictionary<string, KeyValuePair<int, Action>> scenes = new Dictionary<string, KeyValuePair<int, Action>>();
 		static List<KeyValuePair<string, bool>> pendingLoads = new List<KeyValuePair<string, bool>>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -86,7 +86,7 @@ namespace UnityEngine
 				Time.inFixedStep = false;
 			}
 			foreach (Behaviour b in Live()) if (b.started) Send(b, "Update", null);
-			foreach (Invocation i in invokes.Where(i => i.at <= Time.time).ToArray()) {
+			foreach (Invocation i in invokes.Where(i => i.at <= Time.now).ToArray()) {
 				invokes.Remove(i);
 				if (i.owner && i.owner.gameObject.activeInHierarchy) Send(i.owner, i.method, null);
 			}
@@ -98,12 +98,12 @@ namespace UnityEngine
 			}
 			RunCoroutines(true);
 			Input.EndFrame();
-			foreach (var d in destroyLater.Where(d => d.Value <= Time.time).ToArray()) { destroyLater.Remove(d); toDestroy.Add(d.Key); }
+			foreach (var d in destroyLater.Where(d => d.Value <= Time.now).ToArray()) { destroyLater.Remove(d); toDestroy.Add(d.Key); }
 			foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
 			toDestroy.Clear();
 			foreach (var load in pendingLoads.ToArray()) { pendingLoads.Remove(load); LoadScene(load.Key, load.Value); }
 			Time.frameCount++;
-			Time.time += dt;
+			Time.frameTime += dt;
 			Time.timeSinceLevelLoad += dt;
 			Time.realtimeSinceStartup += FrameTime;
 		}
@@ -134,7 +134,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (!co.owner || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
 				if ((co.waitFor is WaitForEndOfFrame) != endOfFrame) continue;
-				if (co.waitFor is WaitForSeconds && Time.time < co.resumeAt) continue;
+				if (co.waitFor is WaitForSeconds && Time.now < co.resumeAt) continue;
 				if (co.waitFor is Coroutine && !((Coroutine)co.waitFor).done) continue;
 				if (co.waitFor == null && co.frame == Time.frameCount) continue;
 				Step(co);
@@ -157,7 +157,7 @@ namespace UnityEngine
 			object y = co.routine.Current;
 			if (y is IEnumerator) y = StartCoroutine(co.owner, (IEnumerator)y);
 			co.waitFor = y;
-			if (y is WaitForSeconds) co.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
+			if (y is WaitForSeconds) co.resumeAt = Time.now + ((WaitForSeconds)y).seconds;
 		}
 
 		internal static MethodInfo Find(Type type, string name) {
@@ -218,7 +218,7 @@ namespace UnityEngine
 
 		internal static void Destroy(Object obj, float t) {
 			if (!obj) return;
-			if (t > 0) destroyLater.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if (t > 0) destroyLater.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
 			else if (!toDestroy.Contains(obj)) toDestroy.Add(obj);
 		}
 
@@ -300,12 +300,15 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static float time { get { return inFixedStep ? fixedTime : frameTime; } internal set { frameTime = value; } }
+		public static float time { get { return (float)now; } }
+		// The clock is kept in double, as Unity's is, so the tiny steps of a near-zero timeScale still add up.
+		internal static double now { get { return inFixedStep ? fixedTime : frameTime; } }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 		internal static bool inFixedStep;
-		internal static float fixedTime, frameTime, frameDelta;
+		internal static double fixedTime, frameTime;
+		internal static float frameDelta;
 
 		internal static void Reset() {
 			timeScale = 1f; frameTime = fixedTime = frameDelta = 0; frameCount = 0; timeSinceLevelLoad = 0;

@@ -170,7 +170,7 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
+		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.now + time }); }
 
 		internal override Component CloneTo(GameObject target) {
 			MonoBehaviour c = (MonoBehaviour)Activator.CreateInstance(GetType());
@@ -260,7 +260,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal object waitFor;
-		internal float resumeAt;
+		internal double resumeAt;
 		internal int frame;
 		internal bool done;
 	}
