@@ -19,18 +19,20 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject Pickup(string name, string tag, Type type) {
+	// The box stands height above the item's origin: GameManager spawns coins 0.25 above the platform's middle, the
+	// spring and the "?" at its middle, so each box rises from the platform's top.
+	static GameObject Pickup(string name, string tag, Type type, float height) {
 		GameObject go = Obj(name, null);
 		go.tag = tag;
 		go.AddComponent<Rigidbody>().isKinematic = true;
-		Box(go, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f), true);
+		Box(go, new Vector3(0, height, 0), new Vector3(0.5f, 0.5f, 0.5f), true);
 		((Item)go.AddComponent(type)).audioGet = Clip("Get", 0.3f);
 		SetLayer(go, "Item");
 		return go;
 	}
 
 	static void Coin(SpawnPool pool, string name, int value) {
-		Coin coin = Prefab(pool, Pickup(name, "Coin", typeof(Coin))).GetComponent<Coin>();
+		Coin coin = Prefab(pool, Pickup(name, "Coin", typeof(Coin), 0f)).GetComponent<Coin>();
 		coin._itemName = name;
 		coin.value = value;
 	}
@@ -57,8 +59,8 @@ public static partial class Scenes
 		Coin(pool, "CoinGold", 10);
 		Coin(pool, "CoinSilver", 5);
 		Coin(pool, "CoinBronze", 1);
-		Prefab(pool, Pickup("SkipSpring", "Item", typeof(Item)));
-		ItemQuestion question = Prefab(pool, Pickup("ItemQuestion", "Item", typeof(ItemQuestion))).GetComponent<ItemQuestion>();
+		Prefab(pool, Pickup("SkipSpring", "Item", typeof(ItemSkipSpring), 0.25f));
+		ItemQuestion question = Prefab(pool, Pickup("ItemQuestion", "Item", typeof(ItemQuestion), 0.25f)).GetComponent<ItemQuestion>();
 		question.coinMin = 5;
 		question.coinMax = 30;
 		question.scoreMin = 5;

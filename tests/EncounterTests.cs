@@ -20,6 +20,18 @@ public class EncounterTests
 	}
 
 	[Fact]
+	public void ASkipSpringCarriesThePlayerFivePlatformsOn() {
+		Host.Play("Game", "wait 0.5");
+		Transform next = NextPlatform();
+		PoolManager.Pools["Platform"].Spawn("SkipSpring", next.position, Quaternion.identity, next);
+		string log = Host.Do("tap", "wait 4");
+		Assert.Contains("getItem: name=4", log);
+		Assert.Equal(6, Global.player.numSteps);
+		Assert.Equal(6, Global.gameManagerLocal.distanceScore);
+		Assert.Equal(next.position.x + 20, Global.player.currentSupportingPlatform.position.x, 1);
+	}
+
+	[Fact]
 	public void AnEagleThatMeetsThePlayerCostsItsOnlyLife() {
 		Host.Play("Game", "wait 0.5");
 		PoolManager.Pools["Enemy"].Spawn("Eagle", Global.player.transform.position + new Vector3(0, 2, 0), Quaternion.identity);

@@ -85,6 +85,8 @@ public class GameRulesTests
 		Global.difficultyValue = 1f;
 		Transform player = Global.player.transform;
 		player.GetComponent<Rigidbody>().isKinematic = true;
+		// carried above the pickups, so it takes none of them
+		player.position += Vector3.up * 5;
 		Transform platforms = GameObject.Find("Platforms").transform;
 		Dictionary<int, Transform> seen = new Dictionary<int, Transform>();
 		Dictionary<int, string> flags = new Dictionary<int, string>();
