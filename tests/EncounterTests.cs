@@ -32,6 +32,15 @@ public class EncounterTests
 	}
 
 	[Fact]
+	public void ALandingTakesTheQuestionItemThatStandsOnThePlatform() {
+		Host.Play("Game", "wait 0.5");
+		Transform next = NextPlatform();
+		PoolManager.Pools["Platform"].Spawn("ItemQuestion", next.position, Quaternion.identity, next);
+		string log = Host.Do("tap", "wait 4");
+		Assert.Contains("getItem: name=3", log);
+	}
+
+	[Fact]
 	public void AnEagleThatMeetsThePlayerCostsItsOnlyLife() {
 		Host.Play("Game", "wait 0.5");
 		PoolManager.Pools["Enemy"].Spawn("Eagle", Global.player.transform.position + new Vector3(0, 2, 0), Quaternion.identity);
