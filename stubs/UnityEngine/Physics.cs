@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics, plain: non-kinematic Rigidbodies fall with gravity and move; a solid box of a moving
-// body is pushed out of the solid boxes it overlaps along the shortest axis; trigger boxes send OnTriggerEnter/Exit.
+// body is pushed out of the solid boxes it overlaps along the shortest axis, losing only its speed towards them (a
+// kinematic body moved with MovePosition carries what rests on it); trigger boxes send OnTriggerEnter/Exit.
 // Boxes are unrotated (BoxCollider center and size, scaled by the object).
 using System;
 using System.Collections.Generic;
@@ -20,7 +21,12 @@ namespace UnityEngine
 		public bool isKinematic, useGravity = true;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
+		// a kinematic body moved in the physics step carries what rests on it at the speed of that move
+		internal Vector3 moveVelocity;
+		public void MovePosition(Vector3 p) {
+			if (isKinematic && Time.inFixedStep) moveVelocity = (p - transform.position) / Time.fixedDeltaTime;
+			transform.position = p;
+		}
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += torque; }
 	}
@@ -99,11 +105,12 @@ namespace UnityEngine
 				if (a.c.isTrigger || a.rb == null || a.rb.isKinematic) continue;
 				foreach (Box b in boxes) {
 					if (b.c.isTrigger || !Meet(a, b) || !Overlap(a, b)) continue;
+					Vector3 carried = b.rb != null && b.rb.isKinematic ? b.rb.moveVelocity : Vector3.zero;
 					float[] push = new float[3];
 					float best = float.MaxValue;
 					int axis = 0;
 					for (int i = 0; i < 3; i++) {
-						float up = Get(b.max, i) - Get(a.min, i), down = Get(a.max, i) - Get(b.min, i), moving = Get(a.rb.velocity, i);
+						float up = Get(b.max, i) - Get(a.min, i), down = Get(a.max, i) - Get(b.min, i), moving = Get(a.rb.velocity - carried, i);
 						// back against its motion, or out on the side of its centre when it is still
 						push[i] = (moving != 0 ? moving < 0 : Get(a.min + a.max - b.min - b.max, i) >= 0) ? up : -down;
 						if (Math.Min(up, down) < best) { best = Math.Min(up, down); axis = i; }
@@ -111,9 +118,11 @@ namespace UnityEngine
 					Vector3 offset = Vector3.zero;
 					Set(ref offset, axis, push[axis]);
 					a.rb.transform.position += offset;
+					// only the speed towards the other box is taken away: what rests on a moving box keeps its speed
 					Vector3 v = a.rb.velocity;
-					float normal = Math.Abs(Get(v, axis));
-					Set(ref v, axis, 0);
+					float towards = Get(v - carried, axis) * Math.Sign(push[axis]);
+					float normal = Math.Max(0f, -towards);
+					if (towards < 0) Set(ref v, axis, Get(carried, axis));
 					if (axis == 1 && push[1] > 0) {
 						// friction, as strong as the stop on the box, slows the sliding of a body that lands or rests on it
 						float slow = Math.Max(0f, 1f - friction * normal / Math.Max(1e-5f, new Vector2(v.x, v.z).magnitude));
@@ -141,6 +150,7 @@ namespace UnityEngine
 				if (pair.Item1 && pair.Item2 && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy) Notify("OnTriggerExit", pair);
 			}
 			touching = now;
+			foreach (Box b in boxes) if (b.rb != null) b.rb.moveVelocity = Vector3.zero;
 		}
 
 		static void Notify(string message, Tuple<Collider, Collider> pair) {

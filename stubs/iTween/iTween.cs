@@ -1,5 +1,6 @@
 // Stand-in for the iTween plugin: MoveTo, ScaleTo and ShakePosition each add an iTween component to their
-// object, which moves it every frame and sends the "onupdate" and "oncomplete" method names to the object.
+// object, which moves it every frame (an object with a Rigidbody in each physics step, with MovePosition) and
+// sends the "onupdate" and "oncomplete" method names to the object.
 using System.Collections;
 using UnityEngine;
 
@@ -82,13 +83,23 @@ public class iTween : MonoBehaviour {
 	}
 
 	void Update() {
+		if (GetComponent<Rigidbody>() == null) Tick(ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+	}
+
+	void FixedUpdate() {
+		if (GetComponent<Rigidbody>() != null) Tick(Time.deltaTime);
+	}
+
+	void Tick(float delta) {
 		if (stopped) return;
-		passed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		passed += delta;
 		float ratio = time > 0f ? Mathf.Min(passed / time, 1f) : 1f;
 		// "linear" and "easeInQuad" are the eases the scripts use.
 		float eased = easeType == "easeInQuad" ? ratio * ratio : ratio;
 		if (kind == Kind.Move) {
-			transform.position = from + (to - from) * eased;
+			Rigidbody body = GetComponent<Rigidbody>();
+			if (body != null) body.MovePosition(from + (to - from) * eased);
+			else transform.position = from + (to - from) * eased;
 		} else if (kind == Kind.Scale) {
 			transform.localScale = from + (to - from) * eased;
 		} else {
