@@ -12,6 +12,7 @@ public class iTween : MonoBehaviour {
 	float time, passed;
 	string easeType, onUpdate, onComplete;
 	bool ignoreTimeScale, stopped;
+	Rigidbody body;	// when the object has one, it is moved in the physics step
 
 	// Pairs of key and value.
 	public static Hashtable Hash(params object[] args) {
@@ -80,14 +81,15 @@ public class iTween : MonoBehaviour {
 		tween.onUpdate = args["onupdate"] as string;
 		tween.onComplete = args["oncomplete"] as string;
 		tween.ignoreTimeScale = args.ContainsKey("ignoretimescale") && (bool)args["ignoretimescale"];
+		tween.body = target.GetComponent<Rigidbody>();
 	}
 
 	void Update() {
-		if (GetComponent<Rigidbody>() == null) Tick(ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+		if (body == null) Tick(ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
 	}
 
 	void FixedUpdate() {
-		if (GetComponent<Rigidbody>() != null) Tick(Time.deltaTime);
+		if (body != null) Tick(Time.deltaTime);
 	}
 
 	void Tick(float delta) {
@@ -97,7 +99,6 @@ public class iTween : MonoBehaviour {
 		// "linear" and "easeInQuad" are the eases the scripts use.
 		float eased = easeType == "easeInQuad" ? ratio * ratio : ratio;
 		if (kind == Kind.Move) {
-			Rigidbody body = GetComponent<Rigidbody>();
 			if (body != null) body.MovePosition(from + (to - from) * eased);
 			else transform.position = from + (to - from) * eased;
 		} else if (kind == Kind.Scale) {
