@@ -5,13 +5,17 @@ using Xunit;
 
 public class EncounterTests
 {
-	static Transform NextPlatform() { return Global.player.currentSupportingPlatform.GetComponent<Platform>().nextPlatform; }
+	// A new game with the given pickup put, as GameManager puts it, on the platform the first jump lands on.
+	static Transform PutOnTheNextPlatform(string pickup, float height) {
+		Host.Play("Game", "wait 0.5");
+		Transform next = Global.player.currentSupportingPlatform.GetComponent<Platform>().nextPlatform;
+		PoolManager.Pools["Platform"].Spawn(pickup, next.position + new Vector3(0, height, 0), Quaternion.identity, next);
+		return next;
+	}
 
 	[Fact]
 	public void ACoinOnTheNextPlatformGivesItsCoinsWithAMessage() {
-		Host.Play("Game", "wait 0.5");
-		Transform next = NextPlatform();
-		PoolManager.Pools["Platform"].Spawn("CoinGold", next.position + new Vector3(0, 0.25f, 0), Quaternion.identity, next);
+		PutOnTheNextPlatform("CoinGold", 0.25f);
 		string log = Host.Do("tap", "wait 0.6");
 		Assert.Equal(10, Global.gameManagerLocal.coin);
 		Assert.Equal(10m, Unibiller.GetCurrencyBalance("Coin"));
@@ -21,9 +25,7 @@ public class EncounterTests
 
 	[Fact]
 	public void ASkipSpringCarriesThePlayerFivePlatformsOn() {
-		Host.Play("Game", "wait 0.5");
-		Transform next = NextPlatform();
-		PoolManager.Pools["Platform"].Spawn("SkipSpring", next.position, Quaternion.identity, next);
+		Transform next = PutOnTheNextPlatform("SkipSpring", 0f);
 		string log = Host.Do("tap", "wait 4");
 		Assert.Contains("getItem: name=4", log);
 		Assert.Equal(6, Global.player.numSteps);
@@ -33,9 +35,7 @@ public class EncounterTests
 
 	[Fact]
 	public void ALandingTakesTheQuestionItemThatStandsOnThePlatform() {
-		Host.Play("Game", "wait 0.5");
-		Transform next = NextPlatform();
-		PoolManager.Pools["Platform"].Spawn("ItemQuestion", next.position, Quaternion.identity, next);
+		PutOnTheNextPlatform("ItemQuestion", 0f);
 		string log = Host.Do("tap", "wait 4");
 		Assert.Contains("getItem: name=3", log);
 	}
