@@ -45,15 +45,16 @@ public class BoundaryLeft : MonoBehaviour
         {
             // spawned enemy인지 판단
             SpawnPool enemyPool = PoolManager.Pools["Enemy"];
-            // Here the tagged object itself is despawned, whereas BoundaryBottom despawns the
-            // parent.
-            if (enemyPool.IsSpawned(other.gameObject.transform) == true)
+            // An enemy's body is a child of the enemy, so, as in BoundaryBottom, its parent is
+            // despawned.
+            Transform trnEnemy = other.gameObject.tag == "EnemyBody" ? other.transform.parent : other.transform;
+            if (enemyPool.IsSpawned(trnEnemy) == true)
             {
-                enemyPool.Despawn(other.gameObject.transform);
+                enemyPool.Despawn(trnEnemy);
             }
             else
             {
-                other.gameObject.SetActive(false);
+                trnEnemy.gameObject.SetActive(false);
             }
         }
         else if (other.gameObject.tag == "Coin" || other.gameObject.tag == "Item")

@@ -64,4 +64,13 @@ public class EncounterTests
 		Assert.Contains(Object.FindObjectsOfType<UILabel>(), label => label.text == "+82");
 		Assert.True(Host.WaitUntil(() => ghost.transform.position.x > start.position.x + 3, 10));
 	}
+
+	[Fact]
+	public void AGhostThatCrossesTheLeftEdgeGoesBackToItsPoolWhole() {
+		Host.Play("Game", "wait 0.5");
+		Transform ghost = PoolManager.Pools["Enemy"].Spawn("AutoBotDog", GameObject.Find("Left").transform.position + new Vector3(0, 3, 0), Quaternion.identity);
+		Host.Do("wait 0.2");
+		Assert.False(PoolManager.Pools["Enemy"].IsSpawned(ghost));
+		Assert.True(ghost.Find("CollisionTrigger").gameObject.activeSelf);
+	}
 }
