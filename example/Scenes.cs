@@ -100,7 +100,7 @@ public static partial class Scenes
 		GameObject model = Obj("Model", go);
 		model.AddComponent<Animator>().runtimeAnimatorController = controller;
 		GameObject mesh = Obj("Mesh", model);
-		mesh.AddComponent<MeshRenderer>();
+		mesh.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
 		Box(Obj("FootTrigger", go), new Vector3(0, -0.38f, 0), new Vector3(0.4f, 0.1f, 0.4f), true).gameObject.AddComponent<CharacterTrigger>();
 		Box(Obj("FootTriggerLong", go), new Vector3(0, -0.43f, 0), new Vector3(0.4f, 0.2f, 0.4f), true).gameObject.AddComponent<CharacterTrigger>();
 		Box(Obj("FrontTrigger", go), new Vector3(0.35f, 0.1f, 0), new Vector3(0.1f, 0.3f, 0.4f), true).gameObject.AddComponent<CharacterFrontTrigger>();

@@ -1023,7 +1023,7 @@ public class Player : Character {
             float period = Mathf.Min( 0.1f, remainingTime*0.05f );
             
             for( int i=0; i<renderers.Length; i++ ) {
-                renderers[i].material = null;
+                renderers[i].material = new Material(original_materials[i]);
                 renderers[i].material.shader = shaderFlash;
                 renderers[i].material.color = Color.red;
             }

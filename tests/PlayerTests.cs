@@ -62,6 +62,20 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void AnInvulnerablePlayerFlashesRedEachTimeItIsGranted() {
+		Host.Play("Game", "wait 0.5");
+		Renderer mesh = Global.player.meshModel.GetComponent<Renderer>();
+		for (int grant = 0; grant < 2; grant++) {
+			Global.player.SetInvulnerable(1);
+			Assert.Equal(Color.red, mesh.material.color);
+			Assert.Equal("Mobile/DiffuseColorized", mesh.material.shader.name);
+			Host.Do("wait 1.5");
+			Assert.Equal(Color.white, mesh.material.color);
+			Assert.Equal("Standard", mesh.material.shader.name);
+		}
+	}
+
+	[Fact]
 	public void TimeStopsInGrayscaleWhileTheReindeerJumps() {
 		PlayAs("PlayerReindeer", true);
 		Host.Do("tap", "wait 0.1");

@@ -165,13 +165,14 @@ namespace UnityEngine
 		public Material sharedMaterial;
 		Material instance;
 
-		// Reading the material gives the renderer its own copy, as in Unity.
+		// Setting the material fills the renderer's slot; reading it first gives the renderer its own copy of what
+		// is there, and an empty slot gives null, as in Unity.
 		public Material material {
 			get {
-				if (instance == null) instance = sharedMaterial == null ? new Material(Shader.Find("Standard")) : new Material(sharedMaterial);
-				return instance;
+				if (sharedMaterial != null && sharedMaterial != instance) instance = sharedMaterial = new Material(sharedMaterial);
+				return sharedMaterial;
 			}
-			set { instance = value; }
+			set { instance = sharedMaterial = value; }
 		}
 
 		// A unit box at its object, scaled.
