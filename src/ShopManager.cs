@@ -245,6 +245,7 @@ public class ShopManager: MonoBehaviour {
 
 	void LevelUpExpired(string playerNameLevelUp) {
 		CryptoPlayerPrefs.DeleteKey(Utils.GetPlayerLevelUpKey(playerNameLevelUp));
+		htPlayerLevelUpTime.Remove(playerNameLevelUp);
 		buttonLevelUp.SetActive(true);
 		buttonLevelUpRemaining.SetActive(false);
 	}

@@ -92,6 +92,9 @@ public class ShopTests
 		Assert.False(CryptoPlayerPrefs.HasKey(key));
 		Assert.True(shop.buttonLevelUp.activeSelf);
 		Assert.False(shop.buttonLevelUpRemaining.activeSelf);
+		Host.Do("click " + Global.DefaultPlayerName);
+		Assert.DoesNotContain("Level 2", shop.labelSelectedPlayerDesc.text);
+		Assert.True(shop.buttonLevelUp.activeSelf);
 	}
 
 	static ShopManager Open() {
