@@ -19,11 +19,11 @@ public class TANetworkPlatform : NetworkBehaviour {
 	}
 	
 	/// <summary>
-	/// Base OnStartClient is not called; clients turn off Platform, so platform logic runs only
-	/// where it stays enabled.
+	/// Base OnStartClient is not called; clients that are not also the server turn off Platform,
+	/// so platform logic runs on the server.
 	/// </summary>
 	public override void OnStartClient() {
-		DisableControllerInClient();
+		if (!isServer) DisableControllerInClient();
 	}
 	
 	// Update is called once per frame

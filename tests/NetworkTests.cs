@@ -16,6 +16,7 @@ public class NetworkTests
 		Assert.True(Global.player.GetComponent<TANetworkPlayer>().isLocalPlayer);
 		Assert.Equal(LayerMask.NameToLayer("Player"), Global.player.gameObject.layer);
 		Transform first = platforms.GetChild(0);
+		Assert.All(platforms.Cast<Transform>(), p => Assert.True(p.GetComponent<Platform>().enabled));
 
 		for (int i = 0; i < 6; i++) Host.Do("tap", "wait 0.6");
 		Assert.Equal(24f, Global.player.transform.position.x, 1);
