@@ -100,8 +100,8 @@ public class GameManager : NetworkBehaviour {
 		Time.timeScale = GameTimeScale;
 
 		etpool = GetComponent<EveryplayThumbnailPoolCustom>();
-		// The shuffle-bag generator is seeded from the whole seconds since the level loaded.
-		urand = new UnityRandom((int)Time.timeSinceLevelLoad);
+		// The shuffle-bag generator is seeded from the milliseconds since the game started.
+		urand = new UnityRandom((int)(Time.realtimeSinceStartup * 1000f));
 
 		trnScrollTarget = GameObject.Find("ScrollTarget").transform;
 		if (bLocalMultiPlayer) {

@@ -26,8 +26,8 @@ public class MainScreenManager : MonoBehaviour {
 		
 		bGUIDisabled = false;
 					
-		// The seed is the whole seconds since load, which is usually 0 in Start.
-		urand = new UnityRandom((int)Time.timeSinceLevelLoad);
+		// The seed is the milliseconds since the game started.
+		urand = new UnityRandom((int)(Time.realtimeSinceStartup * 1000f));
 				
 		if (!Unibiller.Initialised) {
 			Unibiller.onBillerReady += (UnibillState state) => {

@@ -15,6 +15,7 @@ public class GameOverTests
 	}
 
 	static string Popup() { return Host.Find<PopupWindow>().label.text; }
+	static string[] Platforms() { return GameObject.Find("Platforms").transform.Cast<Transform>().Select(p => p.name).ToArray(); }
 
 	[Fact]
 	public void ContinuingTakesTheCoinsAndBringsThePlayerBack() {
@@ -65,8 +66,11 @@ public class GameOverTests
 
 	[Fact]
 	public void ReplayStartsAnewWithTheRecordsAndMenuGoesBack() {
+		Host.Play("Game", "wait 0.5");
+		string[] firstPlatforms = Platforms();
 		GameManager first = GameOver(0);
 		Host.Do("click ButtonReplay", "wait 0.5");
+		Assert.NotEqual(firstPlatforms, Platforms());
 		GameManager second = Host.Find<GameManager>();
 		Assert.NotSame(first, second);
 		Assert.True(Global.isPlaying);

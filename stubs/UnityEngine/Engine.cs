@@ -311,7 +311,7 @@ namespace UnityEngine
 		internal static float frameDelta;
 
 		internal static void Reset() {
-			timeScale = 1f; frameTime = fixedTime = frameDelta = 0; frameCount = 0; timeSinceLevelLoad = 0;
+			timeScale = 1f; frameTime = fixedTime = frameDelta = 0; frameCount = 0; timeSinceLevelLoad = realtimeSinceStartup = 0;
 		}
 	}
 
