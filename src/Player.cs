@@ -163,7 +163,7 @@ public class Player : Character {
 
     protected virtual void OnDespawned() {
         if( trnLevelUpAura != null ) {
-            SpawnPool poolEffects = PoolManager.Pools["Effects"];
+            SpawnPool poolEffects = PoolManager.Pools.ContainsKey("Effects") ? PoolManager.Pools["Effects"] : PoolManager.Pools["ShopEffects"];
             if( poolEffects.IsSpawned(trnLevelUpAura) ) {
                 poolEffects.Despawn(trnLevelUpAura);
             }
