@@ -84,6 +84,7 @@ public class PlayerInfoEffect : MonoBehaviour
 
 	private void OnCompletedDisappear ()
 	{
+		lastPlayerName = string.Empty;
 		ta.RemoveOnFinished(new EventDelegate());
 	}
 }

@@ -45,6 +45,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ACardShowsItsBoostPopUpEachTimeItIsChosen() {
+		Shop(0);
+		UIWidget popUp = Host.Find<PlayerInfoEffect>().GetComponent<UIWidget>();
+		for (int pick = 0; pick < 2; pick++) {
+			Host.Do("click PlayerSheep", "wait 1");
+			Assert.Equal(1f, popUp.alpha);
+			Host.Do("wait 3");
+			Assert.Equal(0f, popUp.alpha);
+		}
+	}
+
+	[Fact]
 	public void LevellingUpTakesThePriceAndLastsJustUnderSixHours() {
 		ShopManager shop = Shop(100);
 		Host.Do("click ButtonLevelUp", "click OK");
