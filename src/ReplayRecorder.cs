@@ -29,6 +29,7 @@ public class ReplayRecorder : MonoBehaviour
 
 		Everyplay.RecordingStarted += RecordingStartedDelegate;
 		Everyplay.RecordingStopped += RecordingStoppedDelegate;
+		Everyplay.ThumbnailTextureReady += ThumbnailTextureReadyDelegate;
 
 	}
 
@@ -46,6 +47,7 @@ public class ReplayRecorder : MonoBehaviour
 		Everyplay.ReadyForRecording -= OnReadyForRecording;
 		Everyplay.RecordingStarted -= RecordingStartedDelegate;
 		Everyplay.RecordingStopped -= RecordingStoppedDelegate;
+		Everyplay.ThumbnailTextureReady -= ThumbnailTextureReadyDelegate;
 	}
 
 	public void RecordingStartedDelegate()

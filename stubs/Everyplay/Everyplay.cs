@@ -8,6 +8,8 @@ public static class Everyplay {
 	public static event Action<bool> ReadyForRecording;
 	public static event Action RecordingStarted;
 	public static event Action RecordingStopped;
+	// Raised by the device's recorder when it has drawn a thumbnail into the target texture; nothing here draws one.
+	public static event Action<Texture2D, bool> ThumbnailTextureReady;
 
 	static bool recording;
 	static bool paused;
