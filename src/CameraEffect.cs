@@ -8,6 +8,7 @@ public class CameraEffect : MonoBehaviour
 
     public void SetDefault(float duration)
     {
+        LeanTween.cancel(gameObject);
         if (duration > 0)
         {
             LTDescr ltd = LeanTween.value(gameObject, 1.0f, 0.0f, duration);
@@ -28,6 +29,7 @@ public class CameraEffect : MonoBehaviour
 
     public void SetBlackAndWhite(float duration)
     {
+        LeanTween.cancel(gameObject);
         // Enabled before the fade starts, so the grayscale shows from its first frame.
         effector.enabled = true;
 

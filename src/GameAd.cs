@@ -133,6 +133,7 @@ using GoogleMobileAds.Api;
 	}
 
 	void OnEnable() {
+		if (bAboutToDestroy) return;
 			adShown = false;
 
 		IsAdMobReady = admobInterstitial.IsLoaded();
@@ -250,7 +251,7 @@ using GoogleMobileAds.Api;
 			adsList.Add(AdType.AdMob);
 		} else {
 
-			InitAdMob();
+			if(!adMobLoading) InitAdMob();
 
 			if(!adMobLoading) {
 				Debug.Log("this.admobInterstitial.LoadAd()");

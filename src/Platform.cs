@@ -31,13 +31,12 @@ public class Platform : MonoBehaviour {
 		{
 			// Models are restored to this rotation on despawn, so turns never pile up across
 			// reuses.
-			savedRotation = transform.rotation;
-
 			for(int i=0;i<transform.childCount;++i)
 			{
 				Transform child = transform.GetChild(i);
 				if( child.tag == "PlatformModel" )
 				{
+					savedRotation = child.localRotation;
 					// Random.Range with ints excludes 4, so the turn is 0, 90, 180 or 270 degrees.
 					child.Rotate(Vector3.up,UnityEngine.Random.Range(0,4)*90.0f);
 				}
@@ -88,7 +87,7 @@ public class Platform : MonoBehaviour {
 				Transform child = transform.GetChild(i);
 				if( child.tag == "PlatformModel" )
 				{
-					child.rotation = savedRotation;
+					child.localRotation = savedRotation;
 				}
 			}
 		}

@@ -85,6 +85,7 @@ public class ShopManager: MonoBehaviour {
 	private Dictionary<string, int> htPlayerLevelUpTime = new Dictionary<string, int>();
 	private bool bAboutToExit;
 	private int coin;
+	private Action<UnibillState> onBillerReady;
 
 	void Awake() {
 		// WaitForSeconds runs on scaled time, so the exit coroutines would never finish if the
@@ -104,7 +105,7 @@ public class ShopManager: MonoBehaviour {
 	void Start () {
 		// Only a SUCCESS state re-runs InitShop. On failure the shop keeps what OnEnable loaded.
 		if (!Unibiller.Initialised) {
-			Unibiller.onBillerReady += (state) => {
+			Unibiller.onBillerReady += onBillerReady = (state) => {
 				if (state == UnibillState.SUCCESS) {
 					Debug.Log(Unibiller.AllPurchasableItems.Length + " purchasable items");
 					InitShop();
@@ -113,6 +114,10 @@ public class ShopManager: MonoBehaviour {
 			
 			Unibiller.Initialise(null);
 		}
+	}
+
+	void OnDestroy() {
+		Unibiller.onBillerReady -= onBillerReady;
 	}
 
 	void InitShop() {
