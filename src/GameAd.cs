@@ -251,9 +251,9 @@ using GoogleMobileAds.Api;
 			adsList.Add(AdType.AdMob);
 		} else {
 
-			if(!adMobLoading) InitAdMob();
-
 			if(!adMobLoading) {
+				InitAdMob();
+
 				Debug.Log("this.admobInterstitial.LoadAd()");
 				adMobLoading = true;
 				admobInterstitial.LoadAd(createAdRequest());
