@@ -3,7 +3,7 @@ using System;
 
 public class Coin : Item
 {
-    public System.Int32 value = 1;
+    public int value = 1;
     public override String itemName
     {
         get

@@ -488,7 +488,7 @@ public class GameManager : NetworkBehaviour {
 			// This is the platform index counted in PlatformStep units. The record flag appears on
 			// the platform matching the stored distance record, never at distance 0.
 			int distance = Mathf.RoundToInt (next_platform_x / GameManager.PlatformStep);
-			if (distance == (int)Global.gameManagerLocal.distanceRecord && distance > 0) {
+			if (distance == Global.gameManagerLocal.distanceRecord && distance > 0) {
 				trnFlagRecord = poolPlatform.Spawn("FlagRecord", trnPlatform.position, Quaternion.identity, trnPlatform);
 			}
 		}

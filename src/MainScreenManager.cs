@@ -174,7 +174,7 @@ public class MainScreenManager : MonoBehaviour {
 		
 		// y is uniform within the visible height, kept 2 units clear of the top and bottom edges.
 		float spawn_y = urand.Value() * (right_top.y - 2 - (left_bottom.y + 2)) + (left_bottom.y + 2);		
-		Transform trnEnemy = poolEnemy.Spawn("EagleHorizontal", new Vector3(spawn_x, spawn_y, Random.Range(1.5f, 3.0f)),Quaternion.identity,trnEnemies);
+		poolEnemy.Spawn("EagleHorizontal", new Vector3(spawn_x, spawn_y, Random.Range(1.5f, 3.0f)),Quaternion.identity,trnEnemies);
 		
 		// Restarts itself forever, one eagle every 7 to 15 scaled seconds.
 		StartCoroutine(SpawnEagle());

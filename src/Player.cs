@@ -451,7 +451,7 @@ public class Player : Character {
         // Skills go out in ascending skill number, not in draw order, so skillIdx 0 is the
         // lowest-numbered chosen skill.
         for( byte i=0; i<7; i++ ) {
-            if( (chosenSkillMask & (1<<(int)i)) > 0 ) {
+            if( (chosenSkillMask & (1<<i)) > 0 ) {
                 if( skillIdx == levelUpSkillIdx ) {
                     GiveSkill(i, skillIdx, 2);
                 } else {
@@ -710,7 +710,6 @@ public class Player : Character {
         if( bWarping ) {
             bWarping = false;
             if( goGameManager != null ) {
-                GameManager gmScript = goGameManager.GetComponent<GameManager>();
                 if( scoreBoost ) {
                     // The warp bonus is the combo count plus 10, or plus 5 without score boost;
                     // with combo 3 that is 13 or 8.
@@ -720,7 +719,6 @@ public class Player : Character {
                 }
             }
         } else if( !bReincarnating && goGameManager != null ) {
-            GameManager gmScript = goGameManager.GetComponent<GameManager>();
             int gain;
             if( scoreBoost ) {
                 gain = bLastJumpIsCombo ? Global.gameManagerLocal.comboCount+1 : 2;

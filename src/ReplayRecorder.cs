@@ -85,7 +85,7 @@ public class ReplayRecorder : MonoBehaviour
 
 	public void StartRecording()
 	{
-		if ((!Everyplay.IsSupported() || !Everyplay.IsRecordingSupported()))
+		if (!Everyplay.IsSupported() || !Everyplay.IsRecordingSupported())
 		{
 			return;
 		}

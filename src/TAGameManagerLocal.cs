@@ -20,8 +20,7 @@ public class TAGameManagerLocal : NetworkBehaviour {
 	/// Returns false, so this component never sends state data.
 	/// </summary>
 	public override bool OnSerialize (NetworkWriter writer, bool forceAll) {
-        bool dirty = false;
-        return dirty;
+        return false;
 	}
 	
 	public override void OnDeserialize (NetworkReader reader, bool initialState) {

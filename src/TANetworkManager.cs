@@ -25,7 +25,6 @@ public class TANetworkManager : NetworkManager {
 			Debug.Log ("DBG#2");
 			// but for server-only objects
 			GameObject goPlayer = GameManager.SpawnPlayer();			
-			Player tempPlayer = goPlayer.GetComponent<Player>();
 			// Binds the spawned object to this connection as its player.
 			NetworkServer.AddPlayerForConnection(conn, goPlayer, playerControllerId);
 		}

@@ -54,8 +54,7 @@ public class TANetworkPlayer : NetworkBehaviour {
 	void UNetVersion() {}
 	
 	public override bool OnSerialize (NetworkWriter writer, bool forceAll) {
-        bool dirty = false;
-        return dirty;
+        return false;
 	}
 	
 	public override void OnDeserialize (NetworkReader reader, bool initialState) {

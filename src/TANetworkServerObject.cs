@@ -17,8 +17,7 @@ public class TANetworkServerObject : NetworkBehaviour {
 	/// Writes nothing, so the only data sent is whatever the base NetworkBehaviour sends.
 	/// </summary>
 	public override bool OnSerialize (NetworkWriter writer, bool forceAll) {
-        bool dirty = false;
-        return dirty;
+        return false;
 	}
 	
 	public override void OnDeserialize (NetworkReader reader, bool initialState) {
