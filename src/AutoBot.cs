@@ -474,13 +474,13 @@ public class AutoBot : Player
     {
         anim.enabled = true;
 
-        Rigidbody player = GetComponent<Rigidbody>();
-        player.useGravity = true;
+        Rigidbody rb = GetComponent<Rigidbody>();
+        rb.useGravity = true;
 
         // A VelocityChange applied to a body at rest restores the saved velocity exactly, provided
         // nothing moved the body while it was paused.
-        player.AddForce(savedVelocity, ForceMode.VelocityChange);
-        player.AddTorque(savedAngularVelocity, ForceMode.VelocityChange);
+        rb.AddForce(savedVelocity, ForceMode.VelocityChange);
+        rb.AddTorque(savedAngularVelocity, ForceMode.VelocityChange);
 
         LeanTween.resume(this.gameObject);
         iTween.Resume(this.gameObject);

@@ -52,14 +52,14 @@ public class Character : MonoBehaviour
         float diff = Mathf.Abs(currentPos.x - supportingPlatform.position.x);
         if (diff >= 0.01f)
         {
-            const float velocity = 0.2f;
+            const float secondsPerUnit = 0.2f;
             Vector3 toPos = new Vector3(supportingPlatform.position.x, currentPos.y, currentPos.z);
 
             // Horizontal velocity is cleared so physics does not fight the tween.
             GetComponent<Rigidbody>().velocity = new Vector3(0, GetComponent<Rigidbody>().velocity.y, GetComponent<Rigidbody>().velocity.z);
             // The duration grows with distance: 0.2 s per unit, times timeScale; for example, 0.5
             // units at timeScale 1 takes 0.1 s.
-            LTDescr descr = LeanTween.value(this.gameObject, StandAlignProgress, currentPos, toPos, diff * velocity * Time.timeScale);
+            LTDescr descr = LeanTween.value(this.gameObject, StandAlignProgress, currentPos, toPos, diff * secondsPerUnit * Time.timeScale);
             descr.setOnComplete(OnCompleteStandingTween, trigger);
             // Uses scaled time so that pausing through LeanTween or timeScale also stops the
             // alignment.

@@ -64,9 +64,9 @@ public class Coin : Item
         PathologicalGames.SpawnPool spawnPool = PathologicalGames.PoolManager.Pools["Effects"];
         Transform clone = spawnPool.Spawn("HUDMessage3D");
         clone.position = transform.position + Vector3.up * 0.5f;
-        HUDMessage3D scr = clone.GetComponent<HUDMessage3D>();
-        scr.str = "+" + value.ToString();
-        scr.Init("HUDMessageCoin");
+        HUDMessage3D hudMessage = clone.GetComponent<HUDMessage3D>();
+        hudMessage.str = "+" + value.ToString();
+        hudMessage.Init("HUDMessageCoin");
 
         // Returns the message to the Effects pool after 5 seconds.
         spawnPool.Despawn(clone, 5f);

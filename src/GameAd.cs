@@ -47,24 +47,24 @@ using GoogleMobileAds.Api;
 
 	public bool IsSelectedAdReady {
 		get {
-			bool flag = false;
+			bool ready = false;
 			switch (adType) {
 				case AdType.UnityAds:
-					flag = (Advertisement.isInitialized && Advertisement.IsReady());
+					ready = (Advertisement.isInitialized && Advertisement.IsReady());
 					break;
 				case AdType.AdMob:
-					flag = (admobInterstitial != null && admobInterstitial.IsLoaded());
+					ready = (admobInterstitial != null && admobInterstitial.IsLoaded());
 					break;
 				case AdType.iAd:
 #if UNITY_IOS
-			flag = CheckIAdReady;
+			ready = CheckIAdReady;
 #endif
 					break;
 				case AdType.AudienceNetwork:
 					break;
 			}
 
-			return flag;
+			return ready;
 		}
 	}
 	

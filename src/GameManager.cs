@@ -1094,16 +1094,16 @@ public class GameManager : NetworkBehaviour {
 	}
 
 	[Command]
-	public void CmdPlatformIsScrolledOut(int playerInstanceId, GameObject platformScolledOut) {
-		Platform platform = platformScolledOut.GetComponent<Platform>();
+	public void CmdPlatformIsScrolledOut(int playerInstanceId, GameObject platformScrolledOut) {
+		Platform platform = platformScrolledOut.GetComponent<Platform>();
 
 		// find the player with the minimum platform sequence
 		int minSeqNum = int.MaxValue;
 		int targetInstanceId = -1;
-		foreach (var obj in playerPlatformSeqNumList) {
-			if (obj.Value < minSeqNum) {
-				minSeqNum = obj.Value;
-				targetInstanceId = obj.Key;
+		foreach (var entry in playerPlatformSeqNumList) {
+			if (entry.Value < minSeqNum) {
+				minSeqNum = entry.Value;
+				targetInstanceId = entry.Key;
 			}
 		}
 		// Only the player who is furthest behind, with the lowest platform seq, may despawn a
@@ -1112,8 +1112,8 @@ public class GameManager : NetworkBehaviour {
 			SpawnPool pool = PoolManager.Pools["Platform"];
 			// Several players may report the same platform, so the spawn check keeps it from being
 			// despawned twice.
-			if (pool.IsSpawned(platformScolledOut.transform)) {
-				pool.Despawn(platformScolledOut.transform);
+			if (pool.IsSpawned(platformScrolledOut.transform)) {
+				pool.Despawn(platformScrolledOut.transform);
 			}
 		}
 	}

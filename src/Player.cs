@@ -68,7 +68,7 @@ public class Player : Character {
     public bool bWarpTriggered;
     private int lastSupportingPlatformIdBeforeWarping = -1;
 
-    private float timeInvulneraleEnd;
+    private float timeInvulnerableEnd;
     private IEnumerator coroutineInvulnerableFlash;
     Shader shaderFlash;
     public bool bReincarnating;
@@ -93,7 +93,7 @@ public class Player : Character {
 
     public string RemainingInvulnerableTimeStr {
         get { 
-            float sec = timeInvulneraleEnd - Time.realtimeSinceStartup;
+            float sec = timeInvulnerableEnd - Time.realtimeSinceStartup;
             return sec >= 0 ? ((int)sec).ToString() : "0";
         }
     }
@@ -585,7 +585,7 @@ public class Player : Character {
     }
 
     protected virtual bool CheckIfInvulnerableExpired() {
-        return bInvulnerable && Time.realtimeSinceStartup >= timeInvulneraleEnd;
+        return bInvulnerable && Time.realtimeSinceStartup >= timeInvulnerableEnd;
     }
 
     public override void StandAlign(Transform supportingPlatform, Transform trigger) {
@@ -859,10 +859,10 @@ public class Player : Character {
     }
     
     private void OnUpdateReincarnationAnimation(float t, object param) {
-        List<System.Object> timeAndSpeed = (List<System.Object>)param;
-        Vector3 ptCenter  = (Vector3)timeAndSpeed[1];
-        float rangeRadius = (float)timeAndSpeed[2];
-        float srcAngle    = (float)timeAndSpeed[3];
+        List<System.Object> updateParamList = (List<System.Object>)param;
+        Vector3 ptCenter  = (Vector3)updateParamList[1];
+        float rangeRadius = (float)updateParamList[2];
+        float srcAngle    = (float)updateParamList[3];
 
         float rt = 1f - t;
         // The radius shrinks to zero at t = 1: at t = 0.5 it is 0.25·0.75, about 19% of the start.
@@ -989,8 +989,8 @@ public class Player : Character {
     
     public void SetInvulnerable(float duration) {
         // Overlapping grants never shorten the window; the later end time wins.
-        timeInvulneraleEnd = Mathf.Max(
-            timeInvulneraleEnd,
+        timeInvulnerableEnd = Mathf.Max(
+            timeInvulnerableEnd,
             Time.realtimeSinceStartup + duration
         );
         bInvulnerable = true;
@@ -1015,7 +1015,7 @@ public class Player : Character {
         }
         
         while( bInvulnerable ) {
-            float remainingTime = timeInvulneraleEnd - Time.realtimeSinceStartup;
+            float remainingTime = timeInvulnerableEnd - Time.realtimeSinceStartup;
             // Flash period is capped at 0.1 s and shortens near the end: with 1 s left it is 0.05
             // s.
             float period = Mathf.Min( 0.1f, remainingTime*0.05f );

@@ -8,9 +8,8 @@ public class TANetworkPlatform : NetworkBehaviour {
 		// For NGUI
 		if (Global.gameManager == null || !Global.gameManager.bNetworkPlayer) {
 			enabled = false;
-			// The local variable hides Component.transform within this block.
-			NetworkTransform transform = GetComponent<NetworkTransform>();
-			if (transform != null) transform.enabled = false;
+			NetworkTransform networkTransform = GetComponent<NetworkTransform>();
+			if (networkTransform != null) networkTransform.enabled = false;
 		}	
 	}
 
