@@ -876,8 +876,8 @@ public class Player : Character {
         transform.position = newPos;
             
         Vector3 posCamera = Camera.main.transform.position;
-        // The camera eases toward a point 1.5 units ahead of the destination over the same tween.
-        float x = Mathf.Lerp( posCamera.x, ptCenter.x + 1.5F, t);
+        // The camera eases toward the point it follows, ScrollTargetOffsetX ahead of the destination.
+        float x = Mathf.Lerp( posCamera.x, ptCenter.x + GameManager.ScrollTargetOffsetX, t);
         float y = Mathf.Lerp( posCamera.y, ptCenter.y, t);
         Camera.main.transform.position = new Vector3(x, y, posCamera.z );
     }
@@ -960,7 +960,7 @@ public class Player : Character {
         List<System.Object> xposAndNsteps = (List<System.Object>)param;
         float xPos = (float)xposAndNsteps[0];
         int nSteps = (int)xposAndNsteps[1];
-        Vector3 aboveDestPos = new Vector3(xPos + (4F * nSteps), Global.AreaTop + 8F, 0F);
+        Vector3 aboveDestPos = new Vector3(xPos + (GameManager.PlatformStep * nSteps), Global.AreaTop + 8F, 0F);
         LTDescr desc = LeanTween.move(gameObject, aboveDestPos, 1F);
         desc.setEase(LeanTweenType.linear);
         desc.setIgnoreTimeScale(true);
@@ -1101,12 +1101,12 @@ public class Player : Character {
 
         Transform target = Global.gameManagerLocal.trnScrollTarget;
         float minX = Global.gameManagerLocal.trnScrollTarget.position.x;
-        // The scroll target tracks the player when ahead, or else creeps forward by 0.15 units per
+        // The scroll target tracks the player when ahead, or else creeps forward by ScrollSpeed units per
         // second times scrollSpeedBoost.
         if( minX < posX ) {
             target.position = new Vector3(posX, target.position.y, target.position.z);
         } else {
-            target.position += new Vector3(0.15F * scrollSpeedBoost, 0F, 0F) * Time.deltaTime;
+            target.position += new Vector3(GameManager.ScrollSpeed * scrollSpeedBoost, 0F, 0F) * Time.deltaTime;
         }
     }
     public void RpcGetScore(int gain) {
