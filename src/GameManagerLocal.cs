@@ -99,8 +99,8 @@ public class GameManagerLocal : MonoBehaviour
 	}
 
 	public void GetScore(int gain) {				
-		// Distance is one point per 4 world units of the player's x, rounded; x = 10 gives 3
-		// (RoundToInt rounds halves to even, so x = 10 is 2.5 -> 2? no, 10/4 = 2.5 -> 2).
+		// Distance is one point per 4 world units of the player's x, rounded; x = 10 gives 2
+		// (RoundToInt rounds halves to even, so 2.5 -> 2).
 		distanceScore = Mathf.RoundToInt(Global.player.transform.position.x / 4);		
 		Global.distancePlayed = distanceScore;
 		
