@@ -14,7 +14,6 @@ public class GameOverTests
 		return Host.Find<GameManager>();
 	}
 
-	static string Popup() { return Host.Find<PopupWindow>().label.text; }
 	static string[] Platforms() { return GameObject.Find("Platforms").transform.Cast<Transform>().Select(p => p.name).ToArray(); }
 
 	[Fact]
@@ -22,7 +21,7 @@ public class GameOverTests
 		GameManager manager = GameOver(100);
 		Assert.Equal("-2", manager.CoinToContinue);
 		Host.Do("click ButtonContinue");
-		Assert.Equal("Continue for 2 coins?", Popup());
+		Assert.Equal("Continue for 2 coins?", Host.Popup());
 		Host.Do("click Cancel");
 		Assert.False(Global.isPlaying);
 		Assert.True(manager.panelReport.gameObject.activeSelf);
@@ -42,7 +41,7 @@ public class GameOverTests
 	public void ContinuingWithTooFewCoinsSaysSo() {
 		GameOver(1);
 		Host.Do("click ButtonContinue");
-		Assert.Equal("Not enough coins.", Popup());
+		Assert.Equal("Not enough coins.", Host.Popup());
 		Host.Do("click OK");
 		Assert.False(Global.isPlaying);
 		Assert.Equal(1, Global.gameManagerLocal.coin);
@@ -54,13 +53,13 @@ public class GameOverTests
 		int gift = manager.freeGiftCoin;
 		Host.Do("click ButtonGift");
 		Assert.Equal(gift, Global.gameManagerLocal.coin);
-		Assert.Equal("You got " + gift + " coins!", Popup());
+		Assert.Equal("You got " + gift + " coins!", Host.Popup());
 		Host.Do("click ButtonWatchAds");
 		Assert.Equal(gift, Global.gameManagerLocal.coin);
 		Host.Do("click OK", "click ButtonWatchAds", "wait 0.5");
 		Assert.Equal(gift + 40, Global.gameManagerLocal.coin);
 		Assert.Equal(gift + 40, (int)Unibiller.GetCurrencyBalance("Coin"));
-		Assert.Equal("You got 40 coins!", Popup());
+		Assert.Equal("You got 40 coins!", Host.Popup());
 		Assert.True(Global.gameManagerLocal.bAlreadyWatchedAdsInThisGame);
 	}
 

@@ -57,4 +57,7 @@ public static class Host
 	}
 
 	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	// The text of the open dialog.
+	public static string Popup() { return Find<PopupWindow>().label.text; }
 }

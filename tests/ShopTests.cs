@@ -13,7 +13,6 @@ public class ShopTests
 		return Host.Find<ShopManager>();
 	}
 
-	static string Popup() { return Host.Find<PopupWindow>().label.text; }
 	static Transform Card(string name) { return GameObject.Find("Scroll View").transform.Find(name); }
 	static float LockAlpha(string card) { return Card(card).Find("Lock").GetComponent<UISprite>().alpha; }
 
@@ -25,7 +24,7 @@ public class ShopTests
 		Assert.Equal("Sheep", shop.labelSelectedPlayerName.text);
 		Assert.Equal(1f, LockAlpha("PlayerSheep"));
 		Host.Do("click ButtonSelectLock");
-		Assert.Equal("Do you really want to buy this?", Popup());
+		Assert.Equal("Do you really want to buy this?", Host.Popup());
 		Host.Do("click Cancel");
 		Assert.Equal(500m, Unibiller.GetCurrencyBalance("Coin"));
 
@@ -38,7 +37,7 @@ public class ShopTests
 		Assert.Contains("Achievement PURCHASE_PlayerSheep: 100%", Host.Capture(SocialManager.ShowAchievement));
 
 		Host.Do("click PlayerCat", "click ButtonSelectLock");
-		Assert.Equal("Not enough coins.", Popup());
+		Assert.Equal("Not enough coins.", Host.Popup());
 		Host.Do("click OK", "click PlayerSheep", "click ButtonSelect", "wait 1");
 		Assert.Equal("PlayerSheep", CryptoPlayerPrefs.GetString("SelectedPlayer"));
 		Assert.Equal("MainScreen", Application.loadedLevelName);
